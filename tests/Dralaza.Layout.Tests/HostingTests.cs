@@ -44,6 +44,20 @@ namespace Dralaza.Layout.Tests
         }
 
         [Fact]
+        public void AHostedControlTakesTheFormsClientSize()
+        {
+            Stretchy stretchy = new Stretchy();
+            using (Form form = UseAutoLayoutAttribute.HostInForm(stretchy))
+            {
+                Assert.Equal(form.ClientSize, stretchy.Size);
+
+                form.Size = new Size(form.Width + 200, form.Height + 50);
+                Assert.Equal(form.ClientSize, stretchy.Size);
+                Assert.Equal(form.ClientSize.Width - 3, stretchy.field.Right);
+            }
+        }
+
+        [Fact]
         public void StretchablesStretchControlsOnSizeChanged()
         {
             Stretchy stretchy = new Stretchy();

@@ -123,6 +123,7 @@ namespace Dralaza.Layout.Tests
                     Assert.Equal(font, control.Font);
                 }
                 Assert.NotEqual(font, grid.Font);
+                Assert.Equal(font.Height * 3, grid.notes.Height);
             }
         }
 

@@ -21,6 +21,7 @@ namespace Dralaza.Layout.Tests
             using (Form form = UseAutoLayoutAttribute.HostInForm(dialog))
             {
                 Assert.Same(form, dialog.Parent);
+                Assert.Equal(form.ClientSize, dialog.Size);
             }
         }
     }

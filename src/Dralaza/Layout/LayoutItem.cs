@@ -135,12 +135,12 @@ namespace Dralaza.Layout
                                 control.ClientSize = new Size(extent, control.ClientSize.Height);
                             }
 
-                            // Lines fixes the height at the user control's font height times the
+                            // Lines fixes the height at the control's font height times the
                             // count, turning AutoSize off so the height holds.
                             if (layouts[0].Lines > 0)
                             {
                                 control.AutoSize = false;
-                                control.Height = userControl.Font.Height * layouts[0].Lines;
+                                control.Height = control.Font.Height * layouts[0].Lines;
                             }
                         }
                     }

@@ -14,12 +14,12 @@ namespace Dralaza.Layout
         }
 
         /// <summary>
-        /// Keeps the hosted control the same outer size as the form, so it always covers the whole
-        /// client area.
+        /// Keeps the hosted control the size of the form's client area, so it always covers the
+        /// whole client area and no more.
         /// </summary>
         internal void SizeChanged(object sender, EventArgs args)
         {
-            userControl.Size = form.Size;
+            userControl.Size = form.ClientSize;
         }
     }
 }
