@@ -49,10 +49,10 @@ namespace Dralaza.Layout
         {
             int extent = -1; // default to non existent
             // Only the first attribute of the requested type counts.
-            DialogExtent[] rights = (DialogExtent[])control.GetType().GetCustomAttributes(type, true);
-            if (rights.Length > 0)
+            DialogExtent[] extents = (DialogExtent[])control.GetType().GetCustomAttributes(type, true);
+            if (extents.Length > 0)
             {
-                extent = rights[0].Extent(control);
+                extent = extents[0].Extent(control);
             }
 
             return extent;

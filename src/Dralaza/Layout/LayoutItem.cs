@@ -193,19 +193,19 @@ namespace Dralaza.Layout
                 {
                     for (int col = 0; col < maxCol; col++)
                     {
-                        // Zero-width cells are skipped; sumOrder keeps the last used order, so
+                        // Zero-width cells are skipped; lastOrder keeps the last used order, so
                         // gaps between items add that many spacings.
-                        int colSum = 0, sumOrder = 0;
+                        int colSum = 0, lastOrder = 0;
                         for (int order = 0; order < maxOrder; order++)
                         {
                             int width = widths[row, col, order];
                             if (width > 0)
                             {
                                 colSum += width;
-                                sumOrder = order;
+                                lastOrder = order;
                             }
                         }
-                        colSum += sumOrder * hSpacing;
+                        colSum += lastOrder * hSpacing;
                         colWidth[col] = colSum > colWidth[col] ? colSum : colWidth[col];
                     }
                 }
@@ -247,14 +247,14 @@ namespace Dralaza.Layout
                 }
 
                 // set the client sizes
-                int width2 = 0;
+                int columnsWidth = 0;
                 for (int col = 0; col < maxCol; col++)
                 {
-                    width2 += hSpacing;
-                    width2 += colWidth[col];
+                    columnsWidth += hSpacing;
+                    columnsWidth += colWidth[col];
                 }
                 // Adds a right and bottom margin after the last column and row.
-                userControl.ClientSize = new Size(width2 + hSpacing, nextV + vSpacing);
+                userControl.ClientSize = new Size(columnsWidth + hSpacing, nextV + vSpacing);
 
                 // finally, set control locations
                 foreach (var item in dictionary)
