@@ -36,13 +36,12 @@ namespace Dralaza.Layout
         /// </summary>
         internal static Control Find(Control control, string name)
         {
-            Control item = null;
             foreach (Control sib in control.Controls)
             {
                 if (sib.Name == name)
                     return sib;
             }
-            return item;
+            return null;
         }
 
         internal static int GetExtent(Type type, Control control)

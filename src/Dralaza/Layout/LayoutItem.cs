@@ -131,7 +131,7 @@ namespace Dralaza.Layout
 
                             if (testString != string.Empty)
                             {
-                                int extent = (int) (graphics.MeasureString(testString, control.Font).ToSize().Width);
+                                int extent = graphics.MeasureString(testString, control.Font).ToSize().Width;
                                 control.ClientSize = new Size(extent, control.ClientSize.Height);
                             }
 
@@ -175,11 +175,10 @@ namespace Dralaza.Layout
                 // load the arrays
                 foreach (var item in dictionary)
                 {
-                    int p = item.Key;
                     int row = 0;
                     int col = 0;
                     int order = 0;
-                    DecodePosition(p, ref row, ref col, ref order);
+                    DecodePosition(item.Key, ref row, ref col, ref order);
                     row--; col--; order--;
 
                     FieldInfo field = item.Value;
@@ -259,11 +258,10 @@ namespace Dralaza.Layout
                 // finally, set control locations
                 foreach (var item in dictionary)
                 {
-                    int p = item.Key;
                     int row = 0;
                     int col = 0;
                     int order = 0;
-                    DecodePosition(p, ref row, ref col, ref order);
+                    DecodePosition(item.Key, ref row, ref col, ref order);
                     row--; col--; order--;
                     FieldInfo field = item.Value;
                     Control control = (Control)field.GetValue(userControl);
